@@ -64,11 +64,9 @@ namespace BradeZa
 
             Items.GroupBy(i => i.DeliveryForSort).ToList().ForEach(g =>
             {
-                // Keyed by the friendly name, so two raw values that strip to the same name
-                // overwrite each other, and the later group wins.
                 var name = g.First().UserFriendlyPlace;
-                all[name] = new PickupPointSummary(name, g.First().IsPickupPoint);
-                all[name].Orders.AddRange(g.GroupBy(i => i.OrderNumber).Select(gr => new Order(gr.First().OrderNumber, gr.First().CustomerName)));
+                all[g.Key] = new PickupPointSummary(name, g.First().IsPickupPoint);
+                all[g.Key].Orders.AddRange(g.GroupBy(i => i.OrderNumber).Select(gr => new Order(gr.First().OrderNumber, gr.First().CustomerName)));
             });
 
             // Ordered by prefixed key, e.g. "DOMICILE/Paris" before "PICKUP/Lyon".

@@ -63,8 +63,7 @@ namespace BradeZa
         {
             this.model = model;
 
-            // The id group may match zero digits, and then UInt64.Parse throws on the empty value.
-            System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex(@"Commande n°(?<id>[0-9]*)",
+            System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex(@"Commande n°(?<id>[0-9]+)",
               System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Compiled
             );
 

@@ -32,5 +32,17 @@ namespace BradeZa.Tests
 
             Assert.Equal(new[] { "DOMICILE/Paris 20", "PICKUP/Annecy 10", "PICKUP/Lyon 40,30" }, Summaries(model));
         }
+
+        [Fact]
+        public void PlacesWithTheSameNameKeepTheirOwnOrders()
+        {
+            var model = Read(
+                "Order Number;Order Date;Customer Name;Customer Email;Order Item Increment;Item Name;Item SKU;Item Qty Ordered;Order Shipping Method",
+                "1;2026-12-01;Alice;a@x.fr;1;Pain;P1;1;CHOISISSEZ VOTRE POINT DE RETRAIT - Colissimo",
+                "2;2026-12-01;Bob;b@x.fr;1;Pain;P1;1;Livraison à Domicile : Colissimo",
+                "3;2026-12-01;Chloé;c@x.fr;1;Pain;P1;1;CHOISISSEZ VOTRE POINT DE RETRAIT - Annecy");
+
+            Assert.Equal(new[] { "DOMICILE/Colissimo 2", "PICKUP/Annecy 3", "PICKUP/Colissimo 1" }, Summaries(model));
+        }
     }
 }
