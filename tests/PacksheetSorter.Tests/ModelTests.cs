@@ -15,7 +15,7 @@ namespace BradeZa.Tests
         static string[] Summaries(Model model)
         {
             return model.GetPickupPointSummaries()
-                .Select(p => (p.IsPickupPoint ? "PICKUP/" : "DOMICILE/") + p.DeliveryPlace + " " + string.Join(",", p.Orders.Select(o => o.OrderNumber)))
+                .Select(p => p.DeliveryForSort + " " + string.Join(",", p.Orders.Select(o => o.OrderNumber)))
                 .ToArray();
         }
 
