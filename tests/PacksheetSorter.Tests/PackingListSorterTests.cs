@@ -24,12 +24,14 @@ namespace BradeZa.Tests
             {
                 source.AddPage().Contents.AppendContent().CreateStream(Encoding.GetEncoding(1252).GetBytes($"BT /F1 12 Tf 72 700 Td ({text}) Tj ET"));
             }
+            // "Commande n°" with its digits in another run, then the whole marker: filed under 12.
+            source.AddPage().Contents.AppendContent().CreateStream(Encoding.GetEncoding(1252).GetBytes("BT /F1 12 Tf 72 700 Td (Commande n°) Tj (12) Tj (Commande n°12 e) Tj ET"));
             source.Save(Path.Combine(dir, "source.pdf"));
 
             new PackingListSorter(model, Path.Combine(dir, "source.pdf")).Render(Path.Combine(dir, "sorted.pdf"));
 
             var sorted = PdfReader.Open(Path.Combine(dir, "sorted.pdf"), PdfDocumentOpenMode.Import);
-            Assert.Equal(new[] { "Commande n°7 c", "Commande n°12 b", "Commande n°12 d", "Commande n°5 a" },
+            Assert.Equal(new[] { "Commande n°7 c", "Commande n°12 b", "Commande n°12 d", "Commande n°12Commande n°12 e", "Commande n°5 a" },
                 sorted.Pages.Cast<PdfPage>().Select(p => string.Join("", p.ExtractText())).ToArray());
             Directory.Delete(dir, true);
         }
