@@ -70,7 +70,6 @@ namespace BradeZa
             // Import mode is required so pages can be added to another PdfDocument in Render.
             sourceDocument = PdfReader.Open(magentoPackingSheetPath, PdfDocumentOpenMode.Import);
 
-            int pagesCorrectlyOrdered = 0;
             foreach (PdfPage page in sourceDocument.Pages)
             {
                 var texts = page.ExtractText();
@@ -89,7 +88,6 @@ namespace BradeZa
                         }
                         // An order spanning several pages keeps them in source order.
                         pagesByOrderId[id].Add(page);
-                        pagesCorrectlyOrdered++;
                         found = true;
                         break;
                     }
