@@ -39,7 +39,7 @@ namespace BradeZa
         public void AddLine(string line)
         {
             // Same splitting as the header row so indexes line up.
-            var fields = line.Split(';').ToList().Select(h => h.Replace("\"", "")).ToList();
+            var fields = line.Split(';').Select(h => h.Replace("\"", "")).ToList();
             Items.Add(new SourceItem
             {
                 CustomerEmail = fields[customerEmailColumnIndex],

@@ -151,7 +151,7 @@ namespace BradeZa
 
             if (all.Count > 0)
             {
-                foreach (var id in all.ToList())
+                foreach (var id in all)
                 {
                     errors += $"La commande {id} ne se trouve pas dans le fichier trié\n";
                 }
