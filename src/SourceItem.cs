@@ -31,8 +31,8 @@ namespace BradeZa
             }
         }
         /// <summary>
-        /// The prefix makes every pickup point sort before every home delivery, since "PICKUP/"
-        /// &lt; "DOMICILE/" is false; "D" sorts first, so home deliveries come before pickups.
+        /// The prefix makes every home delivery sort before every pickup point, since "DOMICILE/"
+        /// &lt; "PICKUP/".
         /// </summary>
         public string DeliveryForSort
         {
